@@ -47,6 +47,8 @@ public class CableGrabSphere : MonoBehaviour
     }
 
     public void joinToTopSocket(TopSocket topSocketToJoin) {
+        // A cable moved from one socket to another frees the first one.
+        releaseTopSocket();
         topSocketPluggedInto = topSocketToJoin;
         topSocketPluggedInto.setConnectedCableSphere(this);
 
@@ -57,7 +59,7 @@ public class CableGrabSphere : MonoBehaviour
 
     public void releaseTopSocket() {
         if (topSocketPluggedInto != null) {
-            topSocketPluggedInto.connectedCableSphere = null;
+            topSocketPluggedInto.setConnectedCableSphere(null);
             topSocketPluggedInto = null;
         }
     }

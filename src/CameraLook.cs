@@ -99,7 +99,7 @@ public class CameraLook : MonoBehaviour
          * *------------Vertical Rotation ------------**/
         float vert = Input.GetAxis("Vertical");
         float verRot = transform.rotation.eulerAngles.x;
-        float verRotIteration = rotateSpeed * vert;
+        float verRotIteration = -rotateSpeed * vert;
         bool verticalRotationEnabled = true;
 		// Vertical angles are measured from 15 degrees down, so that pitch counts as centre.
 		verRot -= 15;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a field as shown but not edited in the inspector; it changes nothing at runtime.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{
+}
