@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static class Scene
 {
-    public static readonly string[] soundNames =
+    static readonly string[] soundNames =
     {
         "Ambience", "ambience", "music_opening", "light_turn_on", "light_failed_spark", "connection_successful",
         "wire_insert_normal", "wire_insert_correct", "wire_insert_incorrect", "wire_unplug_normal", "wire_unplug_incorrect",

@@ -1,7 +1,6 @@
 // Stand-in for the engine (Unity): time, input, logging, random numbers, maths and the inspector attributes.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -65,7 +64,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-		public override string ToString() => $"({x}, {y}, {z})";
 	}
 
 	/// <summary>Holds the rotation as Euler angles.</summary>
@@ -103,7 +101,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		Keyframe[] keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public float Evaluate(float time)
 		{
