@@ -74,7 +74,7 @@ public static class Scene
                 look.resistanceDropOffCurveVertical = Resistance();
                 look.horizontalAngleBoundsLimit = 40;
                 look.verticalAngleBounds = 20;
-                look.rotateSpeed = 1;
+                look.rotateSpeed = 60;
             });
             Add<CursorBehaviour>(go, cursor =>
             {

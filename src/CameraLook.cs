@@ -92,7 +92,7 @@ public class CameraLook : MonoBehaviour
 
         if (horizontalRotationEnabled)
         {
-            transform.Rotate(0f, rotIteration, 0f);
+            transform.Rotate(0f, rotIteration * Time.deltaTime, 0f);
         }
 
         /**
@@ -159,7 +159,7 @@ public class CameraLook : MonoBehaviour
 
         if (verticalRotationEnabled)
         {
-            transform.Rotate(verRotIteration, 0f, 0f);
+            transform.Rotate(verRotIteration * Time.deltaTime, 0f, 0f);
         }
 
 		//Stop unintentional Z Rotation on the camera

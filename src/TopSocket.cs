@@ -136,7 +136,8 @@ public class TopSocket : MonoBehaviour
             switch (stateToSet)
             {
                 // Going back to idle ends the call: from pluggedInCorrect it scores a completed
-                // call, and from any other state a failed one.
+                // call, from pluggedInIdle none (there was no call), and from any other state a
+                // failed one.
                 case TopSocketState.idle:
 
                     if (currentState == TopSocketState.pluggedInCorrect)
@@ -144,7 +145,7 @@ public class TopSocket : MonoBehaviour
                         AudioManager.instance.Play("connection_successful");
                         IncomingConnectionController.instance.setScoreType(ScoreType.callCompleted);
                     }
-                    else
+                    else if (currentState != TopSocketState.pluggedInIdle)
                     {
                         AudioManager.instance.Play("light_failed_spark");
                         IncomingConnectionController.instance.setScoreType(ScoreType.callFailed);

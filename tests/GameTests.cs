@@ -288,9 +288,9 @@ public class GameTests
             Frames(25);
             float before = angle();
             Engine.Frame();
-            Assert.Equal(curve.Evaluate(limit / before) * look.rotateSpeed, angle() - before, 3);
+            Assert.Equal(curve.Evaluate(limit / before) * look.rotateSpeed * Time.deltaTime, angle() - before, 3);
             Frames(300);
-            Assert.InRange(angle(), limit, limit + look.rotateSpeed);
+            Assert.InRange(angle(), limit, limit + look.rotateSpeed * Time.deltaTime);
             Input.SetAxis(axis, 0);
             Engine.Frame();
             Assert.True(angle() < limit);
@@ -343,6 +343,13 @@ public class GameTests
         Frames(70);
         top.setState(State.idle);
         Assert.DoesNotContain(AudioManager.instance.sounds, s => s.isPlaying && !s.loop);
+        Assert.Equal((1, 1), (level.callsCompleted, level.callsFailed));
+
+        // A cable taken out of a socket that had no call ends no call.
+        top.setConnectedCableSphere(redEnd);
+        top.setConnectedCableSphere(null);
+        Assert.Equal(State.idle, top.currentState);
+        Assert.False(Sound("light_failed_spark").isPlaying);
         Assert.Equal((1, 1), (level.callsCompleted, level.callsFailed));
 
         top.setChannel(red.channel);
