@@ -14,10 +14,10 @@ public class CableGenerator : MonoBehaviour
         Cable createdCable = cableObject.AddComponent<Cable>();
         createdCable.channel = channel;
         cableObject.transform.position = defaultPos;
-        cableObject.gameObject.name = "GeneratedCable_" + cableSettings.cableName;
+        cableObject.name = "GeneratedCable_" + cableSettings.cableName;
 
         // With heightOfSection 0.5, the first section sits 0.25 above the cable object.
-        defaultPos = defaultPos + new Vector3(0, (cableSettings.heightOfSection)/2, 0);//Top of the main cable for convenient attachment
+        defaultPos = defaultPos + new Vector3(0, cableSettings.heightOfSection/2, 0);//Top of the main cable for convenient attachment
 
         //We want to generate a line rendere to the Gameobject representing the cable too!
         LineRenderer renderer = createdCable.gameObject.AddComponent<LineRenderer>();
@@ -27,7 +27,7 @@ public class CableGenerator : MonoBehaviour
 
         //And set the number of sections based on how many sections we need to render.
         renderer.positionCount = cableSettings.numberOfSections; 
-        renderer.material = (channel.channelCableMaterial);
+        renderer.material = channel.channelCableMaterial;
 
         for (int i = 0; i < cableSettings.numberOfSections; i++)
         {
@@ -64,7 +64,7 @@ public class CableGenerator : MonoBehaviour
                 if (i > 0)
                 {                    
                     //Connect the last sections body's joint to this body.
-                    section.joint.connectedBody = sectionList[(i - 1)].sectionBody;
+                    section.joint.connectedBody = sectionList[i - 1].sectionBody;
                 }
                 else {
 					//first one should remain locked

@@ -77,7 +77,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 
 		internal T Attach<T>(T c) where T : Component
