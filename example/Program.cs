@@ -48,9 +48,9 @@ while ((line = Console.ReadLine()) != null)
         Console.WriteLine("commands: mouse X Y | click | rclick | axis Horizontal V | axis Vertical V | ui on | ui off | wait S");
         continue;
     }
-    IncomingConnectionController level = IncomingConnectionController.instance;
+    IncomingConnectionController controller = IncomingConnectionController.instance;
     Vector3 angles = Camera.main.transform.rotation.eulerAngles;
     Console.WriteLine($"t={Time.time:F2} cursor={CursorBehaviour.instance.currentState} top sockets: "
         + string.Join(", ", TopSocketController.topSockets.Select((s, i) => $"{i} {s.currentState} {(s.channel ? s.channel.name : "-")}"))
-        + $" | completed {level.callsCompleted} failed {level.callsFailed} stress {level.stress} | camera {angles.x:F1} {angles.y:F1} {angles.z:F1}");
+        + $" | completed {controller.callsCompleted} failed {controller.callsFailed} stress {controller.stress} | camera {angles.x:F1} {angles.y:F1} {angles.z:F1}");
 }

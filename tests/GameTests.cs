@@ -199,14 +199,14 @@ public class GameTests
         SocketController.sockets.First(s => s.cableInSocket.channel == second.channel)
             .cableInSocket.terminalSection.GetComponent<CableGrabSphere>().joinToTopSocket(second);
 
-        IncomingConnectionController level = IncomingConnectionController.instance;
+        IncomingConnectionController controller = IncomingConnectionController.instance;
         Frames(60);
         Assert.Equal(State.idle, first.currentState);
-        Assert.Equal((0, 1, 2f), (level.callsCompleted, level.callsFailed, level.stress));
+        Assert.Equal((0, 1, 2f), (controller.callsCompleted, controller.callsFailed, controller.stress));
 
         Frames(60);
         Assert.Equal(State.idle, second.currentState);
-        Assert.Equal((1, 1, 1f), (level.callsCompleted, level.callsFailed, level.stress));
+        Assert.Equal((1, 1, 1f), (controller.callsCompleted, controller.callsFailed, controller.stress));
 
         Frames(300);
         Assert.All(TopSocketController.topSockets, s => Assert.Null(s.channel));
@@ -308,7 +308,7 @@ public class GameTests
     {
         Play(QuietLevel());
         SocketControllerSettings settings = HayWiresSettings.socketSettings;
-        IncomingConnectionController level = IncomingConnectionController.instance;
+        IncomingConnectionController controller = IncomingConnectionController.instance;
         TopSocket top = TopSocketController.topSockets[0];
         Cable red = SocketController.sockets[0].cableInSocket, green = SocketController.sockets[1].cableInSocket;
         CableGrabSphere redEnd = red.terminalSection.GetComponent<CableGrabSphere>();
@@ -329,7 +329,7 @@ public class GameTests
 
         top.setChannel(null);
         Assert.Equal(State.idle, top.currentState);
-        Assert.Equal((0, 1), (level.callsCompleted, level.callsFailed));
+        Assert.Equal((0, 1), (controller.callsCompleted, controller.callsFailed));
         Assert.True(Sound("light_failed_spark").isPlaying);
         Assert.Same(settings.lightOffMaterial, top.lightRenderer.material);
 
@@ -337,20 +337,20 @@ public class GameTests
         top.setChannel(green.channel);
         Assert.Equal(State.pluggedInCorrect, top.currentState);
         top.setChannel(null);
-        Assert.Equal((1, 1), (level.callsCompleted, level.callsFailed));
+        Assert.Equal((1, 1), (controller.callsCompleted, controller.callsFailed));
         Assert.True(Sound("connection_successful").isPlaying);
 
         Frames(70);
         top.setState(State.idle);
         Assert.DoesNotContain(AudioManager.instance.sounds, s => s.isPlaying && !s.loop);
-        Assert.Equal((1, 1), (level.callsCompleted, level.callsFailed));
+        Assert.Equal((1, 1), (controller.callsCompleted, controller.callsFailed));
 
         // A cable taken out of a socket that had no call ends no call.
         top.setConnectedCableSphere(redEnd);
         top.setConnectedCableSphere(null);
         Assert.Equal(State.idle, top.currentState);
         Assert.False(Sound("light_failed_spark").isPlaying);
-        Assert.Equal((1, 1), (level.callsCompleted, level.callsFailed));
+        Assert.Equal((1, 1), (controller.callsCompleted, controller.callsFailed));
 
         top.setChannel(red.channel);
         top.clearSocket();
